@@ -195,7 +195,7 @@ public class LevelSelectionScript : MonoBehaviour
 				StartCoroutine(waitforloading());
 				break;
 			case "Back":
-				Application.LoadLevel("MainMenu");
+				Application.LoadLevel("MainMenuScene");
 				break;
 			case "next":
 				next();
