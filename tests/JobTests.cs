@@ -60,17 +60,19 @@ public class JobTests {
 	[Fact]
 	public void BrowseBikes () {
 		PlayerPrefs.SetInt("Bike3", 1);
-		PlayerPrefs.SetInt("SelectedBike", 3);
+		PlayerPrefs.SetInt("SelectedBike", 1);
 		Load("MainMenuScene");
 		Host.Run("click Bikes");
-		Assert.True(Shown("Select") && !Shown("Buy") && !Shown("BuyLock") && !Shown("CostText") && !Shown("SelectedText"));
+		Assert.True(Shown("Select") && !Shown("Buy") && !Shown("BuyLock") && !Shown("CostText") && Shown("SelectedText"));
+		Host.Run("click Next");
+		Assert.True(Shown("Bike2") && !Shown("Bike1") && Shown("BuyLock") && Shown("Buy") && Shown("CostText") && !Shown("Select") && !Shown("SelectedText"));
 		Host.Run("click Previous");
-		Assert.True(Shown("Bike1"));
+		Host.Run("click Previous");
+		Assert.True(Shown("Bike1") && Shown("SelectedText"));
 		Host.Run("click Next");
-		Assert.True(Shown("Bike2") && !Shown("Bike1") && Shown("BuyLock") && Shown("Buy") && Shown("CostText") && !Shown("Select"));
 		Host.Run("click Next");
 		Host.Run("click Next");
-		Assert.True(Shown("Bike3") && Shown("Select") && !Shown("BuyLock") && !Shown("Buy") && Shown("SelectedText"));
+		Assert.True(Shown("Bike3") && Shown("Select") && !Shown("BuyLock") && !Shown("Buy"));
 	}
 
 	[Fact]
@@ -258,6 +260,9 @@ public class JobTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("Level2"));
 		int left = (int)Timing();
 		Assert.Equal(5 + left * 10 + 10 + 10, PlayerPrefs.GetInt("coins"));
+		//one step of 10 every third frame
+		Frames(5);
+		Assert.Equal("Coins : 10", Text("GameCompleteScore"));
 		Host.Run("wait 5");
 		Assert.Equal("Coins : " + (left * 10 + 10), Text("GameCompleteScore"));
 		Assert.Equal("Time : 0", Text("GameCompleteTimee"));
@@ -347,7 +352,9 @@ public class JobTests {
 		Assert.True(Shown("RedLights") && !Shown("BlueLights") && Shown("HeadLight1"));
 		Frames(3);
 		Assert.False(Shown("RedLights"));
-		Frames(4);
+		Frames(2);
+		Assert.True(Shown("HeadLight1"));
+		Frames(1);
 		Assert.True(Shown("HeadLight2") && !Shown("HeadLight1"));
 		Host.Run("wait 2");
 		bool blue = false;
