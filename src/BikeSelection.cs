@@ -85,6 +85,7 @@ void Buy()
 		BuyLock.SetActive (false);//set lock false
 		BuyButton.SetActive (false);//set buy button false
 		CostText.SetActive (false);//set cost text false
+		SelectButton.SetActive (true);//set select button true
 	}
 
 }

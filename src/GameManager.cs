@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour
 				GameCompleteScore.GetComponent<Text>().text = "Coins : "+GameScore;
 				frametimer++;
 				// Every third frame one step of 10 is counted, first from time left, then
-				// backflips, then circles, until the shown total reaches the real one.
+				// backflips, circles and the bonus, until the shown total reaches the real one.
 				if(frametimer%3==0)
 				{
 					if(GameScore<(TimerObject.GetComponent<TimerScript> ().Timing*10) && timeleft>0)
@@ -183,6 +183,10 @@ public class GameManager : MonoBehaviour
 					else if(GameScore<(TimerObject.GetComponent<TimerScript> ().Timing*10)+((Parameters.Variables.BackFlipCount*10)+ (Parameters.Variables.CollectedCircles*10)) && circlescount>0)
 					{
 						circlescount--;
+						GameScore+=10;
+					}
+					else if(GameScore<((int)(TimerObject.GetComponent<TimerScript> ().Timing))*10 + (Parameters.Variables.BackFlipCount*10) + (Parameters.Variables.CollectedCircles *10) + (10))
+					{
 						GameScore+=10;
 					}
 				}
@@ -262,6 +266,10 @@ public class GameManager : MonoBehaviour
 				else if(GameScore<(Parameters.Variables.BackFlipCount*10)+((Parameters.Variables.CollectedCircles*10)) && circlescount>0)
 				{
 					circlescount--;
+					GameScore+=10;
+				}
+				else if(GameScore<(Parameters.Variables.BackFlipCount*10) + (Parameters.Variables.CollectedCircles *10) + (10))
+				{
 					GameScore+=10;
 				}
 			}

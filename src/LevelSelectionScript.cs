@@ -35,9 +35,7 @@ public class LevelSelectionScript : MonoBehaviour
 		LoadingScreen.SetActive (false);
 
 		Level[0].SetActive(true);
-		// The loop stops at 14, so a saved unlock of level 15 is not shown here; it shows only
-		// after paging to screen 3.
-		for(int i=1;i<15;i++)
+		for(int i=1;i<16;i++)
 		{
 			if(PlayerPrefs.HasKey("Level"+i) && PlayerPrefs.GetInt("Level"+i)==1)
 			{

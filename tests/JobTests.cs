@@ -85,7 +85,7 @@ public class JobTests {
 		Host.Run("click Buy");
 		Assert.Equal(1, PlayerPrefs.GetInt("Bike2"));
 		Assert.Equal(500, PlayerPrefs.GetInt("coins"));
-		Assert.True(!Shown("BuyLock") && !Shown("Buy") && !Shown("CostText"));
+		Assert.True(!Shown("BuyLock") && !Shown("Buy") && !Shown("CostText") && Shown("Select"));
 	}
 
 	[Fact]
@@ -150,6 +150,10 @@ public class JobTests {
 		Load("LevelSelectionScene");
 		Assert.True(Shown("Level2") && !Shown("Level3") && Shown("LevelSelctionScreen6") && Shown("Level6"));
 		Assert.True(Find("LevelSelection").GetComponent<AudioSource>().isPlaying);
+		PlayerPrefs.SetInt("Level11", 1);
+		PlayerPrefs.SetInt("Level15", 1);
+		Load("LevelSelectionScene");
+		Assert.True(Shown("LevelSelctionScreen11") && Shown("Level15"));
 	}
 
 	[Fact]
@@ -264,7 +268,7 @@ public class JobTests {
 		Frames(5);
 		Assert.Equal("Coins : 10", Text("GameCompleteScore"));
 		Host.Run("wait 5");
-		Assert.Equal("Coins : " + (left * 10 + 10), Text("GameCompleteScore"));
+		Assert.Equal("Coins : " + (left * 10 + 20), Text("GameCompleteScore"));
 		Assert.Equal("Time : 0", Text("GameCompleteTimee"));
 		//paid once, however long the panel stays
 		Assert.Equal(5 + left * 10 + 10 + 10, PlayerPrefs.GetInt("coins"));
@@ -315,7 +319,7 @@ public class JobTests {
 		Assert.Equal(0, Time.timeScale);
 		Host.Run("wait 2");
 		Assert.Equal(5 + 10 + 10 + 10, PlayerPrefs.GetInt("coins"));
-		Assert.Equal("Coins : 20", Text("GameOverScore"));
+		Assert.Equal("Coins : 30", Text("GameOverScore"));
 	}
 
 	[Theory]
