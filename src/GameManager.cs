@@ -90,7 +90,6 @@ public class GameManager : MonoBehaviour
 		// FinishPoints is indexed by level minus one, so it needs at least as many entries as the
 		// highest level number used.
 		FinishPoint.transform.position = new Vector3(FinishPoints[PlayerPrefs.GetInt("CurrentLevel")-1].transform.position.x,FinishPoints[PlayerPrefs.GetInt("CurrentLevel")-1].transform.position.y,FinishPoints[PlayerPrefs.GetInt("CurrentLevel")-1].transform.position.z);
-		var circlenumbercount = (PlayerPrefs.GetInt ("CurrentLevel")-1)+(PlayerPrefs.GetInt ("CurrentLevel")-1)-1;
 
 		
 		// CirclePoints must have at least 210 children or GetChild throws.

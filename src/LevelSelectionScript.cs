@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Paged level menu: screen 1 shows levels 1 to 5, screen 2 levels 6 to 10, screen 3 levels 11 to
@@ -20,7 +19,6 @@ public class LevelSelectionScript : MonoBehaviour
 	private int selectedscreen  = 1;
 	private int selectedlevel;
 	private int fcount;
-	private static Dictionary<string,int> m;
 
 
 	void Start () 
