@@ -105,10 +105,10 @@ public class GameManager : MonoBehaviour
 		TimerObject.GetComponent<TimerScript> ().Timing = Parameters.Constants.TimeLimit;
 		Parameters.Variables.IsReady = true;
 		if (Parameters.Variables.Sound) {
-			MainCamera.GetComponent<AudioSource>().audio.Play();					//background sound
+			MainCamera.GetComponent<AudioSource>().Play();					//background sound
 		}
 		else{
-			MainCamera.GetComponent<AudioSource>().audio.Pause();
+			MainCamera.GetComponent<AudioSource>().Pause();
 		}
 		StartCoroutine(waitforinstructions());
 	}
@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour
 			if(!LevelCompleteSound && Parameters.Variables.Sound)
 			{
 				AudioSource.PlayClipAtPoint(LevelComplete, MainCamera.transform.position,50);
-				MainCamera.GetComponent<AudioSource>().audio.Pause();
+				MainCamera.GetComponent<AudioSource>().Pause();
 				LevelCompleteSound = true;
 			}
 			// With timeScale at 0 Update still runs each frame, so the tally below keeps counting
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
 			
 			if (Parameters.Variables.Sound && !oncefinish) {
 				AudioSource.PlayClipAtPoint(LevelFail, MainCamera.transform.position,5);
-				MainCamera.GetComponent<AudioSource>().audio.Pause();
+				MainCamera.GetComponent<AudioSource>().Pause();
 				oncefinish=true;
 			}
 
@@ -312,7 +312,7 @@ public class GameManager : MonoBehaviour
 		Arrow.SetActive (false);
 		yield return new WaitForSeconds (4f);
 		
-		MainCamera.GetComponent<AudioSource>().audio.Pause();
+		MainCamera.GetComponent<AudioSource>().Pause();
 		CrashingGameOver = true;
 	}
 	
