@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
 	public bool GameOverCheck;
 	public bool RateUs;
 	private bool PlayBackgroundSound=true;
-	private bool ChartboostAdDisplayed;
+	private bool AdRequested;
 	private bool freeroaming;
 	private bool oncefinish;
 	private bool countcoins;
@@ -100,8 +100,8 @@ public class GameManager : MonoBehaviour
 
 		}
 		VictoryInitiated = false;
-		SetWeatherAndTimeOfDay ();
-		// Must run after SetWeatherAndTimeOfDay, which sets the level's TimeLimit.
+		SetUpLevel ();
+		// Must run after SetUpLevel, which sets the level's TimeLimit.
 		TimerObject.GetComponent<TimerScript> ().Timing = Parameters.Constants.TimeLimit;
 		Parameters.Variables.IsReady = true;
 		if (Parameters.Variables.Sound) {
@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour
 			}
 			// The flag keeps the interstitial to a single try per level, as this branch runs every
 			// frame after the finish.
-			if(!ChartboostAdDisplayed)
+			if(!AdRequested)
 			{
 				AdMob.StartAdMob ();
 				print("HZInterstitialAd.isAvailable(menu): " + HZInterstitialAd.isAvailable("menu"));
@@ -208,7 +208,7 @@ public class GameManager : MonoBehaviour
 				{
 					LeadBoltWrapper.LoadInterstitial();
 				}
-				ChartboostAdDisplayed=true;
+				AdRequested=true;
 			}
 			
 
@@ -272,10 +272,10 @@ public class GameManager : MonoBehaviour
 					GameScore+=10;
 				}
 			}
-			if(!ChartboostAdDisplayed)
+			if(!AdRequested)
 			{
 				AdMob.StartAdMob();
-				ChartboostAdDisplayed=true;
+				AdRequested=true;
 				print("ChartboostSDK.CBExternal.hasInterstitial(ChartboostSDK.CBLocation.Default)  " + ChartboostSDK.CBExternal.hasInterstitial(ChartboostSDK.CBLocation.Default));
 				if(ChartboostSDK.CBExternal.hasInterstitial(ChartboostSDK.CBLocation.Default))
 				{
@@ -353,7 +353,7 @@ public class GameManager : MonoBehaviour
 	/// Sets the start pose and time limit for each level; levels 2, 5, 6, 8, 10, 12 and 14 ask for
 	/// a rating while the RateUs pref is still 0.
 	/// </summary>
-	private void SetWeatherAndTimeOfDay()
+	private void SetUpLevel()
 	{
 		switch(PlayerPrefs.GetInt("CurrentLevel"))
 		{
