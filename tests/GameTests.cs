@@ -9,10 +9,10 @@ using Xunit;
 //the engine's state is static, so the tests run one at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-//one test a job of shared/JOBS.md, then the rules the jobs rest on; each drives the example's scenes as the host does
-public class JobTests {
+//one test for each thing the game does, then the rules they rest on; each drives the example's scenes as the host does
+public class GameTests {
 
-	public JobTests () {
+	public GameTests () {
 		PlayerPrefs.DeleteAll();
 		Time.timeScale = 1;
 	}
